@@ -1,0 +1,9 @@
+/// <summary>
+/// Alive comes first, so a new enemy is alive.
+/// </summary>
+public enum SwarmState
+{
+    Alive,
+    Dying,
+    Dead
+}

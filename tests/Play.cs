@@ -1,0 +1,39 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Loads a scene and runs its frames as the example does.
+/// </summary>
+static class Play
+{
+    public static void Load(string scene, int seed = 7)
+    {
+        Scenes.Register();
+        Scenes.Seed = seed;
+        Time.timeScale = 1f;
+        Engine.Load(scene);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.Step(1f / 60f);
+        }
+    }
+
+    public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
+
+    /// <summary>
+    /// Clicks a shown button, as the scene's wiring would, and runs one frame.
+    /// </summary>
+    public static void Click(string name)
+    {
+        Object.FindObjectsOfType<Button>().Single(b => b.gameObject.name == name && b.enabled).onClick.Invoke();
+        Frames(1);
+    }
+}
