@@ -36,4 +36,25 @@ static class Play
         Object.FindObjectsOfType<Button>().Single(b => b.gameObject.name == name && b.enabled).onClick.Invoke();
         Frames(1);
     }
+
+    /// <summary>
+    /// Moves the player as PlayerManager does when a room is generated.
+    /// </summary>
+    public static void Teleport(PlayerManager player, Vector3 position)
+    {
+        var controller = player.GetComponent<CharacterController>();
+        controller.enabled = false;
+        player.transform.position = position;
+        controller.enabled = true;
+    }
+
+    /// <summary>
+    /// The distance on the ground.
+    /// </summary>
+    public static float Flat(Vector3 a, Vector3 b)
+    {
+        Vector3 difference = a - b;
+        difference.y = 0f;
+        return difference.magnitude;
+    }
 }
