@@ -94,8 +94,8 @@ public static class Program
         if (player)
         {
             shown.Add("player " + player.transform.position);
-            var held = UnityEngine.Object.FindObjectsOfType<ThrowableEntity>().FirstOrDefault(t => t.transform.parent == player.grabbedItemAttach);
-            if (held) shown.Add("holding the light");
+            var light = Find<ThrowableEntity>();
+            if (light) shown.Add(light.transform.parent == player.grabbedItemAttach ? "holding the light" : "light " + light.transform.position);
         }
         var ui = Find<UIManager>();
         if (ui) shown.Add(ui.panicMeterText.text);

@@ -208,6 +208,7 @@ public class PlayerManager : MonoBehaviour
         ThrowableEntity lightSource = grabbedEnt;
         // Release clears grabbedEnt, so a local copy keeps the item for the velocity set below.
         Release();
+        lightSource.OnThrow();
 
         // play throw anim
         // Velocity in direction from character to camera targetet position
