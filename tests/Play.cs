@@ -57,4 +57,18 @@ static class Play
         difference.y = 0f;
         return difference.magnitude;
     }
+
+    /// <summary>
+    /// Moves room by room along the critical path to the home room, as its exits would.
+    /// </summary>
+    public static void EnterRoomsToHome()
+    {
+        var home = Find<LinearWithSideRooms>().HomeLoc;
+        var step = new Vector2Int(System.Math.Sign(home.x), System.Math.Sign(home.y));
+        for (var cell = step; cell != home + step; cell += step)
+        {
+            Find<Generator>().MoveToRoom(cell);
+            Frames(40);
+        }
+    }
 }

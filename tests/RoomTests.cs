@@ -27,12 +27,7 @@ public class RoomTests
         Assert.True(Play.Flat(enemy.transform.position, light.transform.position) > 12.2f);
         Assert.True(spotLight.enabled);
 
-        var generator = Play.Find<Generator>();
-        for (var cell = new Vector2Int(1, 0); cell.x <= level.HomeLoc.x; cell.x++)
-        {
-            generator.MoveToRoom(cell);
-            Play.Frames(40);
-        }
+        Play.EnterRoomsToHome();
         Assert.Single(Object.FindObjectsOfType<WinTrigger>());
         Assert.False(spotLight.enabled);
         Assert.Empty(Object.FindObjectsOfType<ThrowableEntity>());
