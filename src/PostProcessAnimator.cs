@@ -29,6 +29,7 @@ public class PostProcessAnimator : AGameComponent
         //but the damage the enemy does will be clamped by the main mask panic
         var panic = PlayerManager.Instance.GetPanicVal();
         float panicPos = panic - lastPanicVal;
+        lastPanicVal = panic;
         //Clamp out the small rounding errors and any drops
         if (panicPos < .001f) panicPos = 0;
         lastPanicSpeed = panicPos / dt;
