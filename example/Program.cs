@@ -27,6 +27,7 @@ public static class Program
         Scenes.Register();
         Engine.Load(scene);
         Run(1);
+        if (scene == "RoomGeneratorTest") Scenes.PrintRoom(Vector2Int.zero, Vector3.zero);
         Report();
 
         string line;

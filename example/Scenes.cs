@@ -235,9 +235,9 @@ public static class Scenes
         Debug.Log("Spotlight at " + tester.spotlight.transform.position + " facing " + tester.spotlight.transform.forward);
     }
 
-    static void PrintRoom(Vector2Int cell, Vector3 spawn)
+    public static void PrintRoom(Vector2Int cell, Vector3 spawn)
     {
-        System.Console.WriteLine("Room " + cell + ": player at " + spawn
+        System.Console.WriteLine("Room " + cell + ": spawn " + spawn
             + "; exits " + string.Join(" ", Object.FindObjectsOfType<Exit>().Select(e => e.gameObject.name + " " + e.transform.position + " to " + e.TargetRoomLoc))
             + "; light " + string.Join(" ", Object.FindObjectsOfType<ThrowableEntity>().Select(t => t.transform.position))
             + "; enemies " + string.Join(" ", Object.FindObjectsOfType<SwarmEnemy>().Select(e => e.transform.position))

@@ -17,6 +17,7 @@ public class GeneratorTester : MonoBehaviour
         foreach (var roomEntry in generator.LevelGenerator.GetGeneratedLayout())
         {
             Vector3 worldPosition = new Vector3(roomEntry.Key.x * spacing, 0f, roomEntry.Key.y * spacing);
+            Debug.Log(roomEntry.Key + " at " + worldPosition + ", exits: " + string.Join(", ", roomEntry.Value.GetOpenExits()));
         }
     }
 }
