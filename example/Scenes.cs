@@ -185,10 +185,11 @@ public static class Scenes
 
         var enemy = Engine.Prefab("SwarmEnemy");
         enemy.layer = DarkPathConsts.LAYER_ENEMIES;
-        rooms.enemyPrefab = enemy.AddComponent<SwarmEnemy>();
-        rooms.enemyPrefab.panicValue = 5f;
-        rooms.enemyPrefab.panicRestoreOnKill = 20f;
-        ((SwarmEnemy)rooms.enemyPrefab).visualEffect = enemy.AddComponent<VisualEffect>();
+        var swarm = enemy.AddComponent<SwarmEnemy>();
+        swarm.panicValue = 5f;
+        swarm.panicRestoreOnKill = 20f;
+        swarm.visualEffect = enemy.AddComponent<VisualEffect>();
+        rooms.enemyPrefab = swarm;
 
         rooms.spotLight = Make("Spotlight").AddComponent<Light>();
         rooms.spotLight.type = LightType.Spot;
