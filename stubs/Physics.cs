@@ -79,10 +79,11 @@ namespace UnityEngine
             direction = direction.normalized;
             float nearest = maxDistance;
             bool found = false;
+            var skipped = ignored == null ? new List<Transform>() : ignored.transform.Hierarchy().ToList();
             foreach (var collider in Colliders())
             {
                 if ((layerMask & (1 << collider.gameObject.layer)) == 0 || (collider.isTrigger && !triggers)) continue;
-                if (ignored != null && ignored.transform.Hierarchy().Contains(collider.transform)) continue;
+                if (skipped.Contains(collider.transform)) continue;
 
                 Bounds box = collider.box;
                 box.extents += new Vector3(radius, radius, radius);
