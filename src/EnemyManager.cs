@@ -113,12 +113,12 @@ public class EnemyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only x and y must lie strictly inside 0..1, and depth is not tested.
+    /// x and y must lie strictly inside 0..1, and the point must be in front of the camera.
     /// </summary>
     private bool PointOnScreen(Vector3 point)
     {
         Vector3 screenCoords = PlayerManager.Instance.PlayerCamera.GetComponent<Camera>().WorldToViewportPoint(point);
-        if(screenCoords.x < 1f && screenCoords.x > 0f && screenCoords.y < 1f && screenCoords.y > 0f)
+        if(screenCoords.x < 1f && screenCoords.x > 0f && screenCoords.y < 1f && screenCoords.y > 0f && screenCoords.z > 0f)
         {
             return true;
         }

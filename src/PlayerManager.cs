@@ -122,6 +122,7 @@ public class PlayerManager : MonoBehaviour
 
         // Movement and gravity go through one Move call so collisions apply to both.
         controller.Move(deltaPosition + gravMove);
+        if (controller.isGrounded) gravSpeed = Vector3.zero;
 
         anim.SetFloat("MoveSpeed", isMoving ? 1 : 0);
     }

@@ -161,7 +161,10 @@ public class SimpleRoomGenerator : ARoomGenerator
         // Raycast for ground & place where relevant
         RaycastHit hit;
         if (Physics.Raycast(pos + Vector3.up * 50f, Vector3.down, out hit))
-             Instantiate(throwableLightPrefab, pos, Quaternion.identity, roomParent);
+        {
+            pos = hit.point;
+            Instantiate(throwableLightPrefab, pos, Quaternion.identity, roomParent);
+        }
 
         return pos;
     }
@@ -223,9 +226,9 @@ public class SimpleRoomGenerator : ARoomGenerator
                 if (Vector3.SqrMagnitude(lightPos - spawnPos) > 150f) {
                     var enemyObject = Instantiate(enemyPrefab);
                     enemyObject.transform.parent = roomParent;
-                    // The enemy is placed at the sample point one unit above the centre offset,
-                    // not at the ground hit.
-                    enemyObject.transform.position = initialTryPosition;
+                    // One unit above the ground hit, as the sample point is above flat ground, so a
+                    // light's ray to the enemy does not end on the ground.
+                    enemyObject.transform.position = spawnPos + Vector3.up;
                     var rotation = enemyObject.transform.eulerAngles;
                     rotation.y = rand.Range(0, 360);
                     enemyObject.transform.eulerAngles = rotation;

@@ -25,7 +25,9 @@ namespace UnityEngine
         /// <summary>
         /// Moves, and stops on the ground below; there are no walls.
         /// </summary>
-        public void Move(Vector3 motion) => Physics.MoveOnGround(gameObject, motion);
+        public void Move(Vector3 motion) => isGrounded = Physics.MoveOnGround(gameObject, motion);
+
+        public bool isGrounded { get; private set; }
     }
 
     public class Rigidbody : Component

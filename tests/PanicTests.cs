@@ -19,10 +19,14 @@ public class PanicTests
         Assert.Equal("Panic: " + shown, Play.Find<UIManager>().panicMeterText.text);
 
         Vector3 place = enemy.transform.position;
-        enemy.transform.position = place + new Vector3(-30f, 0f, 0f);
-        before = player.GetPanicVal();
-        Play.Frames(30);
-        Assert.Equal(before, player.GetPanicVal());
+        var camera = Play.Find<Camera>().transform;
+        foreach (var away in new[] { place + new Vector3(-30f, 0f, 0f), camera.position - camera.forward * 5f })
+        {
+            enemy.transform.position = away;
+            before = player.GetPanicVal();
+            Play.Frames(30);
+            Assert.Equal(before, player.GetPanicVal());
+        }
         enemy.transform.position = place;
 
         var spotLight = Play.Find<SimpleRoomGenerator>().spotLight;
