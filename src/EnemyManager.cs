@@ -65,9 +65,9 @@ public class EnemyManager : MonoBehaviour
                     continue; // skip lights out of range of enemy
                 }
 
-                // The ray stops at the enemy's distance, so colliders beyond it don't block. Layer
-                // 11 never blocks.
-                if (Physics.Raycast(light.transform.position, lightDir, out hit, dist, ~(1<<11))) {
+                // The ray stops at the enemy's distance, so colliders beyond it don't block. The
+                // enemies layer never blocks.
+                if (Physics.Raycast(light.transform.position, lightDir, out hit, dist, ~(1 << DarkPathConsts.LAYER_ENEMIES))) {
                     continue; // skip lights blocked from enemy
                 }
 

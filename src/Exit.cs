@@ -7,10 +7,10 @@ public class Exit : MonoBehaviour
     public Transform spawnTransform;
 
     /// <summary>
-    /// Touching this with layer 10 starts the faded move to TargetRoomLoc.
+    /// Touching this with the player layer starts the faded move to TargetRoomLoc.
     /// </summary>
     private void OnTriggerEnter(Collider other) {
-        if (other.gameObject.layer == 10) { // Player
+        if (other.gameObject.layer == DarkPathConsts.LAYER_PLAYER) {
             Game.Instance.generator.MoveToRoom(TargetRoomLoc);
         }
     }

@@ -215,9 +215,9 @@ public class PlayerManager : MonoBehaviour
         // Velocity in direction from character to camera targetet position
         float dist = (UIManager.Instance.Cursor.transform.position - grabbedItemAttach.transform.position).magnitude;
 
-        // Dividing by sin(90°), which is 1, leaves speed squared equal to 9.8 times the distance;
-        // at 45° launch this is the flat-ground range formula.
-        float speed = (dist * 9.8f) / Mathf.Sin(90 * Mathf.Deg2Rad);
+        // Dividing by sin(90°), which is 1, leaves speed squared equal to gravity times the
+        // distance; at 45° launch this is the flat-ground range formula.
+        float speed = (dist * DarkPathConsts.GRAVITY) / Mathf.Sin(90 * Mathf.Deg2Rad);
         speed = Mathf.Sqrt(speed);
         // Forward plus up gives a 45° launch only while forward stays horizontal, which aiming
         // keeps true.

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows tooltipUI while a collider on layer 10 is inside the trigger. It starts hidden.
+/// Shows tooltipUI while a collider on the player layer is inside the trigger. It starts hidden.
 /// </summary>
 public class TooltipEntity : AGameComponent
 {
@@ -25,7 +25,7 @@ public class TooltipEntity : AGameComponent
 
     public void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == 10) // Player
+        if (other.gameObject.layer == DarkPathConsts.LAYER_PLAYER)
         {
             tooltipUI.SetActive(true);
         }
@@ -33,7 +33,7 @@ public class TooltipEntity : AGameComponent
 
     public void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.layer == 10) // Player
+        if (other.gameObject.layer == DarkPathConsts.LAYER_PLAYER)
         {
             tooltipUI.SetActive(false);
         }
