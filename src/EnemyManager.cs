@@ -79,7 +79,6 @@ public class EnemyManager : MonoBehaviour
         // Panic is panicValue per second per visible living enemy. Two visible enemies with 5 each
         // at dt 0.02 add 0.2. DealPanic is called even with 0.
         float panicAmount = 0f;
-        var playerCamera = PlayerManager.Instance.PlayerCamera.GetComponent<Camera>();
         foreach(var enemy in enemyList) {
             if (!enemy.IsAlive()) continue;
 

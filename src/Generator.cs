@@ -40,7 +40,6 @@ public class Generator : MonoBehaviour
     /// position is Vector3.zero.
     /// </summary>
     public void MoveToRoomImmediate(Vector2Int roomLoc) {
-        Vector3 worldPos = Vector3.zero;
         Direction? dirToOldRoom = null;
 
         if (CurrentLevelParent != null) {
@@ -73,7 +72,6 @@ public class Generator : MonoBehaviour
         
         // Stops Game.Update ticking components while the old room is torn down.
         Game.Instance.SetState(Game.GameState.ChangingLevel);
-        Vector3 worldPos = Vector3.zero;
         Direction? dirToOldRoom = null;
 
         if (CurrentLevelParent != null) {

@@ -31,7 +31,7 @@ public class LinearWithSideRooms : ALevelGenerator
         // The max is exclusive, so the default (3,5) gives 3 or 4 rooms plus NumWins. Side rooms
         // get NumWins/2 truncated, so 3 wins add 1.
         criticalPathLength = rand.Range(criticalPathLengthMinMax.x, criticalPathLengthMinMax.y) + Game.NumWins;
-        numSideRooms = rand.Range(numSideRoomsMinMax.x, numSideRoomsMinMax.y) + (int)(Game.NumWins / 2.0f);
+        numSideRooms = rand.Range(numSideRoomsMinMax.x, numSideRoomsMinMax.y) + Game.NumWins / 2;
         GeneratedLayout = new Dictionary<Vector2Int, RoomDef>(criticalPathLength + numSideRooms);
 
         GenerateCriticalPath();

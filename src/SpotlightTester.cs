@@ -17,7 +17,7 @@ public class SpotlightTester : MonoBehaviour
         {
             //We want to know the angle at which the spotlight should be facing in terms
             //of where we are in the levels and where the home is.
-            Vector2 spotlightToHome = (Vector2)(homeLoc - myLoc);
+            Vector2 spotlightToHome = homeLoc - myLoc;
             //We flip the X because this is the X on the *level* map system, and unity uses one opposite
             spotlightToHome.x *= -1;
             // A level offset of (1, 0) flips to (-1, 0) and gives 90 here; rotating forward by 90
