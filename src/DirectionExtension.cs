@@ -51,17 +51,17 @@ public static class DirectionExtension
     /// </summary>
     public static Direction DirectionTo(this Vector2Int from, Vector2Int to)
     {
-        Vector2Int Diff = to - from;
-        if (Diff.x == 1)
+        Vector2Int diff = to - from;
+        if (diff.x == 1)
         {
             return Direction.East;
-        } else if (Diff.x == -1)
+        } else if (diff.x == -1)
         {
             return Direction.West;
-        } else if (Diff.y == 1)
+        } else if (diff.y == 1)
         {
             return Direction.North;
-        } else if (Diff.y == -1)
+        } else if (diff.y == -1)
         {
             return Direction.South;
         }

@@ -162,10 +162,10 @@ public class PlayerManager : MonoBehaviour
                 {
                     foreach (GameObject gob in overlappedGobs)
                     {
-                        ThrowableEntity thrown = gob.GetComponent<ThrowableEntity>();
-                        if (thrown)
+                        ThrowableEntity throwable = gob.GetComponent<ThrowableEntity>();
+                        if (throwable)
                         {
-                            Grab(thrown);
+                            Grab(throwable);
                             break;
                         }
                     }

@@ -42,7 +42,7 @@ public class PostProcessAnimator : AGameComponent
         // Both targets are re-rolled every frame: min in 0 to 0.5, max in 0.5 to 1.
         float shakePosMax = Random.Range(maxShake.x, maxShake.y);
 
-        var ppfxSetting = ppfx.profile.GetSetting<ChromaticAberration>();
+        var aberrationSetting = ppfx.profile.GetSetting<ChromaticAberration>();
         var colorSetting = ppfx.profile.GetSetting<ColorGrading>();
         var enemy = EnemyManager.Instance.GetClosestEnemyToPointAndOnScreen(PlayerManager.Instance.transform.position);
         //Shake only on-screen enemies
@@ -50,16 +50,16 @@ public class PostProcessAnimator : AGameComponent
         {
             if(shakeUp)
             {
-                ppfxSetting.intensity.value = Mathf.Lerp(ppfxSetting.intensity.value, shakePosMax, dt * speedVisualVal * 2);
+                aberrationSetting.intensity.value = Mathf.Lerp(aberrationSetting.intensity.value, shakePosMax, dt * speedVisualVal * 2);
                 // Lerp never passes its target, so this flips only when a new roll lands below the
                 // current intensity.
-                if(ppfxSetting.intensity.value > shakePosMax) { shakeUp = !shakeUp; }
+                if(aberrationSetting.intensity.value > shakePosMax) { shakeUp = !shakeUp; }
             }
             else
             {
-                ppfxSetting.intensity.value = Mathf.Lerp(ppfxSetting.intensity.value, shakePosMin, dt * speedVisualVal * 2);
+                aberrationSetting.intensity.value = Mathf.Lerp(aberrationSetting.intensity.value, shakePosMin, dt * speedVisualVal * 2);
                 // Likewise, this flips only when a new roll lands above the current intensity.
-                if (ppfxSetting.intensity.value < shakePosMin) { shakeUp = !shakeUp; }
+                if (aberrationSetting.intensity.value < shakePosMin) { shakeUp = !shakeUp; }
             }
             //Freak out red when enemy on screen
             colorSetting.temperature.value = Mathf.Lerp(colorSetting.temperature.value, -40, dt / 2);
@@ -67,20 +67,20 @@ public class PostProcessAnimator : AGameComponent
         else
         {
             colorSetting.temperature.value = Mathf.Lerp(colorSetting.temperature.value, 10, dt / 2);
-            ppfxSetting.intensity.value = Mathf.Lerp(ppfxSetting.intensity.value, 0, dt * 2);
+            aberrationSetting.intensity.value = Mathf.Lerp(aberrationSetting.intensity.value, 0, dt * 2);
         } 
         
         //Focus vignette to the priority target
-        var vignetSetting = ppfx.profile.GetSetting<Vignette>();
+        var vignetteSetting = ppfx.profile.GetSetting<Vignette>();
         //Find World Pos of the closest on-screen enemy if there is one, if not, default
         //to the player
-        var prioritaryTargetPos = Vector3.zero;
-        if (enemy) prioritaryTargetPos = enemy.transform.position;
-        else prioritaryTargetPos = PlayerManager.Instance.transform.position;
+        var priorityTargetPos = Vector3.zero;
+        if (enemy) priorityTargetPos = enemy.transform.position;
+        else priorityTargetPos = PlayerManager.Instance.transform.position;
         // Viewport space runs 0 to 1 across the screen; z is dropped when lerped as a Vector2.
-        Vector3 vignVector = m_cam.WorldToViewportPoint(prioritaryTargetPos);
-        vignetSetting.center.value = Vector2.Lerp(vignetSetting.center.value, vignVector, dt);
+        Vector3 vignVector = m_cam.WorldToViewportPoint(priorityTargetPos);
+        vignetteSetting.center.value = Vector2.Lerp(vignetteSetting.center.value, vignVector, dt);
         //Vignette strength to the panic level
-        vignetSetting.intensity.value = Mathf.Lerp(vignetSetting.intensity.value, Mathf.Max(0.15f,panic / 140), dt / 2);
+        vignetteSetting.intensity.value = Mathf.Lerp(vignetteSetting.intensity.value, Mathf.Max(0.15f,panic / 140), dt / 2);
     }
 }

@@ -117,24 +117,24 @@ public class SimpleRoomGenerator : ARoomGenerator
             // Each exit sits on the matching edge of the bounds, offset along it by up to 90% of
             // the half-size so it stays off the corners.
             Vector3 position = floor.generationBounds.center;
-            Vector3 floorBounds = floor.generationBounds.extents;
+            Vector3 floorExtents = floor.generationBounds.extents;
 
             float yRotation = 0f;
             switch (dir)
             {
                 case Direction.North:
-                    position += new Vector3(rand.Range(floorBounds.x * -0.9f, floorBounds.x * 0.9f), 0f, floorBounds.z);
+                    position += new Vector3(rand.Range(floorExtents.x * -0.9f, floorExtents.x * 0.9f), 0f, floorExtents.z);
                     break;
                 case Direction.East:
-                    position += new Vector3(floorBounds.x, 0f, rand.Range(floorBounds.z * -0.9f, floorBounds.z * 0.9f));
+                    position += new Vector3(floorExtents.x, 0f, rand.Range(floorExtents.z * -0.9f, floorExtents.z * 0.9f));
                     yRotation = 90f;
                     break;
                 case Direction.South:
-                    position += new Vector3(rand.Range(floorBounds.x * -0.9f, floorBounds.x * 0.9f), 0f, -floorBounds.z);
+                    position += new Vector3(rand.Range(floorExtents.x * -0.9f, floorExtents.x * 0.9f), 0f, -floorExtents.z);
                     yRotation = 180f;
                     break;
                 case Direction.West:
-                    position += new Vector3(-floorBounds.x, 0f, rand.Range(floorBounds.z * -0.9f, floorBounds.z * 0.9f));
+                    position += new Vector3(-floorExtents.x, 0f, rand.Range(floorExtents.z * -0.9f, floorExtents.z * 0.9f));
                     yRotation = -90f;
                     break;
             }
@@ -173,9 +173,9 @@ public class SimpleRoomGenerator : ARoomGenerator
     {
         // X is mirrored before the angle so the signed angle from up turns into a clockwise yaw
         // about world up.
-        Vector2 homeLoc = (Vector2)Game.Instance.generator.LevelGenerator.HomeLoc - location;
-        homeLoc.x *= -1f;
-        float homeDir = Vector2.SignedAngle(Vector2.up, homeLoc);
+        Vector2 homeOffset = (Vector2)Game.Instance.generator.LevelGenerator.HomeLoc - location;
+        homeOffset.x *= -1f;
+        float homeDir = Vector2.SignedAngle(Vector2.up, homeOffset);
 
         Vector3 centerPos = floor.generationBounds.center + floor.transform.position;
         // Places the light spotlightRadius away from the centre in the home direction, then raises
